@@ -1,0 +1,67 @@
+using UnityEngine;
+
+public class GoalNode : MonoBehaviour {
+
+    public string levelToLoad = "TestingLevel5";
+    GameObject player;
+    private GameObject cameraPanel1;
+    private GameObject cameraPanel2;
+    private GameObject cameraPanel3;
+
+    private bool shrinkingPanels = false;
+
+    private float shrinkingSpeed = 0.2f;
+    private float sinkingSpeed = 1.6f;
+
+    void Start()
+    {
+        player = GameObject.Find("PlayerObject");
+
+        cameraPanel1 = GameObject.Find("EgoWindowPlane");
+        cameraPanel2 = GameObject.Find("TopWindowPlane");
+        cameraPanel3 = GameObject.Find("SideWindowPlane");
+    }
+
+	// Update is called once per frame
+	void Update () {
+
+        if (Vector3.Distance(player.transform.position, transform.position) < 0.1)
+        {
+            EnteredGoalNode();
+        }
+
+        if (shrinkingPanels)
+        {
+            ShrinkPanel(cameraPanel1);
+            ShrinkPanel(cameraPanel2);
+            SinkPanel(cameraPanel3);
+        }
+    }
+
+    private void EnteredGoalNode()
+    {
+        shrinkingPanels = true;
+        Invoke("LoadNextLevel", 5f);
+    }
+
+    private void LoadNextLevel()
+    {
+        Application.LoadLevel(Application.loadedLevel + 1);
+    }
+
+    private void ShrinkPanel(GameObject panel)
+    {
+        Vector3 tmp = panel.transform.localScale;
+        tmp.x -= Time.deltaTime * shrinkingSpeed;
+        tmp.y -= Time.deltaTime * shrinkingSpeed;
+        tmp.z -= Time.deltaTime * shrinkingSpeed;
+        panel.transform.localScale = tmp;
+    }
+
+    private void SinkPanel(GameObject panel)
+    {
+        Vector3 tmp = panel.transform.position;
+        tmp.y -= Time.deltaTime * sinkingSpeed;
+        panel.transform.position = tmp;
+    }
+}
