@@ -141,8 +141,9 @@ public static class Program
         foreach (cubeRotator cube in cubes)
         {
             Transform t = cube.transform;
+            Material material = cube.GetComponent<MeshRenderer>().material;
             System.Console.WriteLine("  cube " + t.position + " up " + t.rotation * Vector3.up + " right " + t.rotation * Vector3.right
-                + " texture offset " + cube.GetComponent<MeshRenderer>().material.GetTextureOffset("_MainTex") + " colour " + cube.GetComponent<MeshRenderer>().material.GetColor("_Color"));
+                + " texture offset " + material.GetTextureOffset("_MainTex") + " colour " + material.GetColor("_Color"));
         }
     }
 }
