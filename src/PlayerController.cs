@@ -335,12 +335,12 @@ public class PlayerController : MonoBehaviour
 				bootingText.text += eachLine + "\n";
 			}
 						
-			bootingText.text += bootingTextLines[Random.Range(0, bootingTextLines.Length - 1)];
+			bootingText.text += bootingTextLines[Random.Range(0, bootingTextLines.Length)];
 		}
 		else
 		{
 			// The newline goes before the new line, matching the format the full branch rebuilds.
-			bootingText.text += "\n" + bootingTextLines[Random.Range(0, bootingTextLines.Length - 1)];
+			bootingText.text += "\n" + bootingTextLines[Random.Range(0, bootingTextLines.Length)];
 		}
 	}
 	

@@ -5,7 +5,7 @@ public class cubeRotator : MonoBehaviour
     void Start()
     {
 
-        transform.rotation = Quaternion.Euler(new Vector3(90 * Random.Range(0, 3), 90 * Random.Range(0, 3), 90 * Random.Range(0, 3)));
+        transform.rotation = Quaternion.Euler(new Vector3(90 * Random.Range(0, 4), 90 * Random.Range(0, 4), 90 * Random.Range(0, 4)));
         Material mat = GetComponent<MeshRenderer>().material;
         float offset = Random.RandomRange(0, 4) * 0.25f;
         mat.SetTextureOffset("_MainTex", new Vector2(offset, offset));
