@@ -4,9 +4,9 @@ public class GoalNode : MonoBehaviour {
 
     public string levelToLoad = "TestingLevel5";
     GameObject player;
-    private GameObject cameraPanel1;
-    private GameObject cameraPanel2;
-    private GameObject cameraPanel3;
+    private GameObject egoWindowPlane;
+    private GameObject topWindowPlane;
+    private GameObject sideWindowPlane;
 
     private bool shrinkingPanels = false;
 
@@ -17,9 +17,9 @@ public class GoalNode : MonoBehaviour {
     {
         player = GameObject.Find("PlayerObject");
 
-        cameraPanel1 = GameObject.Find("EgoWindowPlane");
-        cameraPanel2 = GameObject.Find("TopWindowPlane");
-        cameraPanel3 = GameObject.Find("SideWindowPlane");
+        egoWindowPlane = GameObject.Find("EgoWindowPlane");
+        topWindowPlane = GameObject.Find("TopWindowPlane");
+        sideWindowPlane = GameObject.Find("SideWindowPlane");
     }
 
 	// Update is called once per frame
@@ -32,9 +32,9 @@ public class GoalNode : MonoBehaviour {
 
         if (shrinkingPanels)
         {
-            ShrinkPanel(cameraPanel1);
-            ShrinkPanel(cameraPanel2);
-            SinkPanel(cameraPanel3);
+            ShrinkPanel(egoWindowPlane);
+            ShrinkPanel(topWindowPlane);
+            SinkPanel(sideWindowPlane);
         }
     }
 
