@@ -17,7 +17,7 @@ public class EntityController : MonoBehaviour {
     Quaternion desiredBoxRotation;
     bool doBoxRotation;
 
-    // Ojbect stand next to target
+    // Object stands next to target
     bool isObjectInFront;
     bool isObjectInBack;
 
@@ -32,31 +32,31 @@ public class EntityController : MonoBehaviour {
 
     void CheckObjectInFront()
     {
-        Vector3 down1 = transform.TransformDirection(Vector3.right);
-        isObjectInFront = Physics.Raycast(transform.position, down1, 1.0f);
+        Vector3 frontDirection = transform.TransformDirection(Vector3.right);
+        isObjectInFront = Physics.Raycast(transform.position, frontDirection, 1.0f);
         if (!isObjectInFront)
         {
-            Vector3 down2 = transform.TransformDirection(Vector3.down);
+            Vector3 downDirection = transform.TransformDirection(Vector3.down);
             Vector3 forwardV = Vector3.zero;
             forwardV.x += 1;
             forwardV = desiredRotation * forwardV;
 
-            isObjectInFront = !Physics.Raycast(transform.position + forwardV, down2, 1f);
+            isObjectInFront = !Physics.Raycast(transform.position + forwardV, downDirection, 1f);
         }
     }
 
     void CheckObjectInBack()
     {
-        Vector3 down1 = transform.TransformDirection(Vector3.left);
-        isObjectInBack = Physics.Raycast(transform.position, down1, 1.0f);
+        Vector3 backDirection = transform.TransformDirection(Vector3.left);
+        isObjectInBack = Physics.Raycast(transform.position, backDirection, 1.0f);
         if (!isObjectInBack)
         {
-            Vector3 down2 = transform.TransformDirection(Vector3.down);
+            Vector3 downDirection = transform.TransformDirection(Vector3.down);
             Vector3 forwardV = Vector3.zero;
             forwardV.x -= 1;
             forwardV = desiredRotation * forwardV;
 
-            isObjectInBack = !Physics.Raycast(transform.position + forwardV, down2, 1f);
+            isObjectInBack = !Physics.Raycast(transform.position + forwardV, downDirection, 1f);
         }
     }
 
@@ -72,8 +72,8 @@ public class EntityController : MonoBehaviour {
         {
             if (Quaternion.Angle(desiredBoxRotation, entityBox.transform.rotation) < 1.0f)
             {
-                entityBox.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
-                desiredBoxRotation = (entityBox.transform.rotation);
+                entityBox.transform.rotation = Quaternion.identity;
+                desiredBoxRotation = entityBox.transform.rotation;
 
                 doBoxRotation = false;
             }
@@ -153,9 +153,7 @@ public class EntityController : MonoBehaviour {
     public bool ElevatorNotification(float height)
     {
         print("Get ElevatorNotification");
-        Vector3 tmp = desiredPosition;
-        tmp.y += height;
-        desiredPosition = tmp; 
+        desiredPosition.y += height;
         return true;
     }
 
