@@ -3,7 +3,7 @@ using UnityEngine;
 public class ElevatorBehavior : MonoBehaviour {
 
     GameObject objectOnTop;
-    float entitySpeed = 1.5f;
+    float elevatorSpeed = 1.5f;
     Vector3 desiredPosition;
     Vector3 desiredPositionObjectOnTop;
 
@@ -24,7 +24,7 @@ public class ElevatorBehavior : MonoBehaviour {
     {
         if (elevatorMoving)
         {
-            transform.position = Vector3.MoveTowards(transform.position, desiredPosition, Time.deltaTime * entitySpeed);
+            transform.position = Vector3.MoveTowards(transform.position, desiredPosition, Time.deltaTime * elevatorSpeed);
 
             if (Vector3.Distance(transform.position, desiredPosition) < 0.01f)
             {
@@ -69,13 +69,12 @@ public class ElevatorBehavior : MonoBehaviour {
 
         if (isDown)
         {
-            Vector3 tmp2 = transform.position;
-            tmp2.y += -0.1f; 
-            transform.position = tmp2;
-
             Vector3 tmp = transform.position;
-            tmp.y = tmp.y + numberOfLevels;
-            desiredPosition = tmp;
+            tmp.y += -0.1f; 
+            transform.position = tmp;
+
+            desiredPosition = transform.position;
+            desiredPosition.y += numberOfLevels;
 
             EntityController objectOnTopEntityController = objectOnTop.GetComponentInParent<EntityController>();
             PlayerController objectOnTopPlayerController = objectOnTop.GetComponentInParent<PlayerController>();
@@ -86,13 +85,12 @@ public class ElevatorBehavior : MonoBehaviour {
         }
         else
         {
-            Vector3 tmp2 = transform.position;
-            tmp2.y += -0.1f;
-            transform.position = tmp2;
-
             Vector3 tmp = transform.position;
-            tmp.y = tmp.y - numberOfLevels;
-            desiredPosition = tmp;
+            tmp.y += -0.1f;
+            transform.position = tmp;
+
+            desiredPosition = transform.position;
+            desiredPosition.y -= numberOfLevels;
 
             EntityController objectOnTopEntityController = objectOnTop.GetComponentInParent<EntityController>();
             PlayerController objectOnTopPlayerController = objectOnTop.GetComponentInParent<PlayerController>();
