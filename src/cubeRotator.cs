@@ -7,7 +7,7 @@ public class cubeRotator : MonoBehaviour
 
         transform.rotation = Quaternion.Euler(new Vector3(90 * Random.Range(0, 4), 90 * Random.Range(0, 4), 90 * Random.Range(0, 4)));
         Material mat = GetComponent<MeshRenderer>().material;
-        float offset = Random.RandomRange(0, 4) * 0.25f;
+        float offset = Random.Range(0, 4) * 0.25f;
         mat.SetTextureOffset("_MainTex", new Vector2(offset, offset));
 
         Color color = mat.GetColor("_Color");

@@ -332,7 +332,6 @@ namespace UnityEngine
         static readonly System.Random random = new System.Random();
 
         public static int Range(int min, int max) { return random.Next(min, max); }
-        public static int RandomRange(int min, int max) { return Range(min, max); }
     }
 
     public static class Debug
