@@ -314,7 +314,7 @@ public class PlayerController : MonoBehaviour
 		// The log starts empty, so the first add gives "\nX": an empty first segment plus one
 		// line. Segments grow to 7. From then on, each add drops the oldest segment and appends
 		// one, so 7 segments stay on screen.
-		string[] allLines = bootingText.text.Split("\n"[0]);
+		string[] allLines = bootingText.text.Split('\n');
 
 		// More than 6 segments means the log is full, so the oldest one is dropped.
 		if (allLines.Length > 6)
